@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Collectable
+{
+    [SerializeField]
+    private string name;
+    [SerializeField]
+    private int amount;
+}
