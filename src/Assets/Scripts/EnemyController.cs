@@ -108,7 +108,7 @@ public class EnemyController : MonoBehaviour
         animator.SetBool("Dead", true);
         animator.Play("Death");
         Debug.Log("Enemy is dead.");
-        DropLoot();      
+        GetComponent<LootController>().DropLoot();      
     }
     void StalkPlayer()
     {
