@@ -1,4 +1,4 @@
-// Does the host's part, Unity's: builds the two scenes as their files would and plays them from typed commands.
+// The host's part, Unity's: builds the two scenes as their files would and plays them from typed commands.
 using System;
 using System.Globalization;
 using System.Reflection;

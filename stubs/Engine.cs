@@ -137,8 +137,8 @@ public class Transform : Component
 
     public Vector3 position
     {
-        get => parent == null ? localPosition : parent.position + localPosition;
-        set => localPosition = parent == null ? value : value - parent.position;
+        get => (parent?.position ?? default) + localPosition;
+        set => localPosition = value - (parent?.position ?? default);
     }
 
     public void SetParent(Transform parent)

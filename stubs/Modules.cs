@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, not Unity itself: the agent, the scenes and the HUD's text.
+// Stand-in for Unity, not Unity itself: the agent, the scenes and the HUD's text.
 using System;
 using UnityEngine;
 

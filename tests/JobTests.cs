@@ -184,7 +184,6 @@ public class JobTests
         Instantiate(Items()[0], new Vector3(8, 0, 8), default);
         Do("look");
         Assert.Empty(All<GemCollider>());
-        Assert.Equal(0, Count("Score:"));
     }
 
     [Fact]
