@@ -247,7 +247,7 @@ public struct Color
 
 public struct Ray
 {
-    public Vector3 origin, direction;
+    public Vector3 origin;
 }
 
 public struct RaycastHit
@@ -320,7 +320,7 @@ public class Camera : Behaviour
 {
     public static Camera main => GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>();
 
-    public Ray ScreenPointToRay(Vector3 pos) => new Ray { origin = transform.position + new Vector3(pos.x, 0, pos.y), direction = new Vector3(0, -1, 0) };
+    public Ray ScreenPointToRay(Vector3 pos) => new Ray { origin = transform.position + new Vector3(pos.x, 0, pos.y) };
 }
 
 public static class Physics

@@ -182,7 +182,7 @@ public class JobTests
     public void GemRemovesItselfWhenTouched()
     {
         Instantiate(Items()[0], new Vector3(8, 0, 8), default);
-        Do("look");
+        Do("wait 0.02");
         Assert.Empty(All<GemCollider>());
     }
 
@@ -209,7 +209,6 @@ public class JobTests
     private static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
     private int Count(string text) => output.ToString().Split(text).Length - 1;
-
 
     private static GameObject[] Items() => Get<GameObject[]>(FindObjectOfType<ItemSpawner>(), "items");
 }
