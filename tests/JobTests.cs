@@ -79,8 +79,8 @@ public class JobTests
         FindObjectOfType<ItemSpawner>().enabled = false;
         Do("wait 3.5");
         var enemies = All<EnemyController>();
-        enemies.ForEach(enemy => enemy.TakeDamge(20));
-        enemies.ForEach(enemy => enemy.TakeDamge(10));
+        enemies.ForEach(enemy => enemy.TakeDamage(20));
+        enemies.ForEach(enemy => enemy.TakeDamage(10));
         var place = enemies[0].transform.position;
         Do("move -1 0");
         int shown = Count("Health: ");
@@ -101,7 +101,7 @@ public class JobTests
         GameObject loot = null;
         for (int i = 0; i < 200 && loot == null; i++)
         {
-            Instantiate(FindObjectOfType<EnemyController>().gameObject, default, default).GetComponent<EnemyController>().TakeDamge(20);
+            Instantiate(FindObjectOfType<EnemyController>().gameObject, default, default).GetComponent<EnemyController>().TakeDamage(20);
             loot = FindObjectOfType<DecayController>()?.gameObject;
         }
         Assert.Equal(1, Count("Loot Roll: 6"));

@@ -88,7 +88,7 @@ public class EnemyController : MonoBehaviour
         return true;
     }
 
-    public void TakeDamge(int damage)
+    public void TakeDamage(int damage)
     {
         PlayWeaponSound();
         Debug.Log(damage.ToString() + " damage.");

@@ -8,7 +8,7 @@ public class SwordController : MonoBehaviour
         if (other.CompareTag("Enemy") && weapon.isAttacking)
         {
             Debug.Log("Enemy hit!");
-            other.GetComponent<EnemyController>().TakeDamge(weapon.Damage);
+            other.GetComponent<EnemyController>().TakeDamage(weapon.Damage);
         }
     }
 }
